@@ -59,8 +59,9 @@ namespace Video_Container_Changer
         {
             try
             {
-                // Skips the 8 characters of "built on" and takes the next 12. If the marker is
-                // missing, IndexOf gives -1 and the start becomes 7.
+                // Skips the 8 characters of "built on" and takes the next 12; a banner without the
+                // marker (current builds print none) has no date.
+                if (!FFmpegInfoFilter.Contains("built on")) return "";
                 string Date = FFmpegInfoFilter.Substring(FFmpegInfoFilter.IndexOf("built on") + 8, 12);
                 Console.WriteLine(Date);
                 return Date;
