@@ -27,9 +27,10 @@ namespace Video_Container_Changer
             {
                 System.Diagnostics.Process oProcess;
                 oProcess = Process.Start(Info);
-                // Reads all of stderr before stdout; the tool's banner and build info arrive on
-                // stderr, and the two streams are concatenated in that order.
-                FFmpegInfo = oProcess.StandardError.ReadToEnd() + oProcess.StandardOutput.ReadToEnd();
+                // Stdout is read alongside stderr, so neither pipe fills and blocks the tool; the
+                // banner and build info arrive on stderr, which comes first in the result.
+                System.Threading.Tasks.Task<string> Output = oProcess.StandardOutput.ReadToEndAsync();
+                FFmpegInfo = oProcess.StandardError.ReadToEnd() + Output.Result;
 
                 oProcess.Close();
             }

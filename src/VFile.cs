@@ -133,8 +133,8 @@ namespace Video_Container_Changer
                         return "";
                 }
                 // -t takes a length, not an end point. For example, start 00:00:10 and end
-                // 00:01:10 give "-t 00:01:00".
-                return " -ss " + start_Du + " -t " + (end_Du - start_Du) + " ";
+                // 00:01:10 give "-t 00:01:00"; an unset end stands for the file's duration.
+                return " -ss " + start_Du + " -t " + ((end_Du.TotalSeconds == 0 ? Info.Duration : end_Du) - start_Du) + " ";
             }
         }
 

@@ -29,6 +29,9 @@ namespace Video_Container_Changer
             Assert.StartsWith(" 5.", FFmpeg.FFmpegGetVersion());
             Assert.Equal("", FFmpeg.FFmpegGetDate());
             Assert.Equal("H264 Level Change Not-Available", FFmpeg.H264Check());
+            // "-h full" writes far more to stdout than a pipe holds while stderr is being read.
+            Assert.True(System.Threading.Tasks.Task.Run(() => FFmpeg.RunProcess("-h full")).Wait(30000));
+            Assert.Equal("true", FFmpeg.FFchk());
 
             FFmpeg = new FFmpegInfo("/no/such/ffmpeg");
             int Before = SaveSetting.ERROR_N0;
@@ -92,6 +95,8 @@ namespace Video_Container_Changer
             Assert.Equal(" -ss 00:00:00 -t 00:00:02 ", Item.Duration_Settings);
             Item.Start_Du = TimeSpan.FromSeconds(1);
             Assert.Equal(" -ss 00:00:01 -t 00:00:01 ", Item.Duration_Settings);
+            Item.End_Du = TimeSpan.Zero;
+            Assert.Equal(" -ss 00:00:01 -t 00:00:02 ", Item.Duration_Settings);
         }
 
         [Fact]
