@@ -78,8 +78,7 @@ namespace Video_Container_Changer
         {
             try
             {
-                string Versoin = FFmpegInfoFilter.Substring(FFmpegInfoFilter.IndexOf("ffmpeg version") + 14, FFmpegInfoFilter.IndexOf("Copyright") - 15);
-                return Versoin;
+                return FFmpegInfoFilter.Substring(FFmpegInfoFilter.IndexOf("ffmpeg version") + 14, FFmpegInfoFilter.IndexOf("Copyright") - 15);
             }
             catch (Exception ex)
             {
