@@ -25,8 +25,7 @@ namespace Video_Container_Changer
             string FFmpegInfo = null;
             try
             {
-                System.Diagnostics.Process oProcess;
-                oProcess = Process.Start(Info);
+                Process oProcess = Process.Start(Info);
                 // Stdout is read alongside stderr, so neither pipe fills and blocks the tool; the
                 // banner and build info arrive on stderr, which comes first in the result.
                 System.Threading.Tasks.Task<string> Output = oProcess.StandardOutput.ReadToEndAsync();
