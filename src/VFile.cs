@@ -30,12 +30,12 @@ namespace Video_Container_Changer
         private TimeSpan end_Du;
         private bool audio_Dis;
 
-        public VFile(string input, double ss)
+        public VFile(string input, double sizeInMiB)
         {
             try
             {
                 inputFile = input;
-                size = ss;
+                size = sizeInMiB;
                 info = new VideoFile(inputFile);
                 // The path keeps its trailing backslash, so a file name can be appended directly.
                 // With no backslash in the input, LastIndexOf gives -1 and the path becomes empty.
