@@ -9,7 +9,7 @@ namespace Video_Container_Changer
     /// One class, so that the tests run one after another on the shared SaveSetting log.
     /// Clips are made here with the ffmpeg on PATH.
     /// </summary>
-    public class JobsTests
+    public class FFmpegInfoAndVFileTests
     {
         static string Clip(string Name, string Inputs)
         {
